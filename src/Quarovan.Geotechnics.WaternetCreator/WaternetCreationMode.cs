@@ -1,0 +1,12 @@
+namespace Quarovan.Geotechnics.WaternetCreator
+{
+    /// <summary>
+    /// Whether a waternet is given by the user or generated.
+    /// </summary>
+    public enum WaternetCreationMode
+    {
+        UserDefined,
+        GeneratedWithPL1,
+        Generated
+    }
+}

@@ -1,0 +1,9 @@
+namespace Quarovan.Stability
+{
+    /// <summary>
+    /// A sliding curve that is a plane.
+    /// </summary>
+    public class SlidingPlane : SlidingCurve
+    {
+    }
+}
