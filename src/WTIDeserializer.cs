@@ -61,7 +61,8 @@ namespace Quarovan.Stability.IO.WTI {
             // The calculation model is fixed here whatever the file contains.
             model.CalculationModel = CalculationModel.NormStabilityAssessment;
             // One key map serves the whole model, so a key must be unique across soils, points,
-            // curves, loops, surfaces, layers, waternet lines and the consolidation load.
+            // curves, loops, surfaces, layers, uniform loads, waternet lines and the consolidation
+            // load.
             ReadStabilityModel(GetElement(xmllDocument, elementName), model, new Dictionary<int, object>(), includeStochasts);
             return model;
         }
@@ -271,9 +272,10 @@ namespace Quarovan.Stability.IO.WTI {
         }
 
         private static void ReadSpencerSlipPlanes(XmlElement element, StabilityModel model, Dictionary<int, object> keys) {
-            // Upper points fill entry 0 and lower points fill entry 1. Entry 0 is created only
-            // when the upper plane has a point, so the lower plane relies on the upper one having
-            // at least one. With no points at all, the list stays empty.
+            // Upper points fill entry 0 and lower points fill entry 1. Entry 0 is created when
+            // the upper plane has a point; the lower plane adds entries until there are two, so an
+            // empty upper plane reads as an empty entry 0. With no points at all, the list stays
+            // empty.
             model.SlipPlanes.Clear();
             XmlElement upperSlipPlaneElement = GetElement(element, "UpperSlipPlane");
             foreach (XmlElement pointElement in GetElements(upperSlipPlaneElement, "Point")) {
@@ -285,7 +287,7 @@ namespace Quarovan.Stability.IO.WTI {
 
             XmlElement lowerSlipPlaneElement = GetElement(element, "LowerSlipPlane");
             foreach (XmlElement pointElement in GetElements(lowerSlipPlaneElement, "Point")) {
-                if (model.SlipPlanes.Count < 2) {
+                while (model.SlipPlanes.Count < 2) {
                     model.SlipPlanes.Add(new SlipPlane());
                 }
                 model.SlipPlanes[1].Points.Add(ReadPoint(pointElement, keys));
@@ -395,6 +397,8 @@ namespace Quarovan.Stability.IO.WTI {
             list.Clear();
             foreach (XmlElement e in GetElements(element, "UniformLoad")) {
                 UniformLoad uniformLoad = new UniformLoad();
+                // Registered so consolidation values can name the load as consolidator.
+                keys[int.Parse(e.GetAttribute("Key"), CultureInfo.InvariantCulture )] = uniformLoad;
                 uniformLoad.Magnitude = double.Parse(e.GetAttribute("Magnitude"), CultureInfo.InvariantCulture );
                 uniformLoad.DistributionAngle = double.Parse(e.GetAttribute("DistributionAngle"), CultureInfo.InvariantCulture );
                 uniformLoad.LoadType = ( UniformLoad.LoadTypeEnum ) System.Enum.Parse(typeof(UniformLoad.LoadTypeEnum), e.GetAttribute("LoadType"));

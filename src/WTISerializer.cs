@@ -369,7 +369,7 @@ namespace Quarovan.Stability.IO.WTI
             }
             waternetElement.AppendChild(waternetLines);
             waternetElement.SetAttribute("UnitWeightWater", waternet.UnitWeight.ToString(CultureInfo.InvariantCulture).ToLower());
-            waternetElement.SetAttribute("IsGenerated", (location.WaternetCreationMode == WaternetCreationMode.Generated).ToString(CultureInfo.InvariantCulture).ToLower());
+            waternetElement.SetAttribute("IsGenerated", (location.WaternetCreationMode == WaternetCreationMode.GeneratedWithPL1).ToString(CultureInfo.InvariantCulture).ToLower());
             parent.AppendChild(waternetElement);
         }
 

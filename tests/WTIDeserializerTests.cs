@@ -4,6 +4,8 @@ using System.Xml.Schema;
 using Quarovan.AssessmentMechanism;
 using Quarovan.Geometry;
 using Quarovan.Geotechnics;
+using Quarovan.Geotechnics.Consolidation;
+using Quarovan.Geotechnics.WaternetCreator;
 using Quarovan.Stability;
 using Xunit;
 
@@ -121,6 +123,43 @@ namespace Quarovan.Stability.IO.WTI.Tests
             }
 
             Assert.Throws<XmlSchemaValidationException>(() => WTIDeserializer.Deserialize(document.ToString(), fault == "missing soil stochast"));
+        }
+        [Fact]
+        public void A_uniform_load_that_consolidates_a_layer_reads_back_as_the_consolidator()
+        {
+            StabilityModel model = Samples.Model();
+            model.XMLConsolidationValues.Add(new ConsolidationValue { Consolidator = model.UniformLoads[0], Consolidated = model.SoilProfile.Surfaces[0], Value = 0.6 });
+
+            StabilityModel read = WTIDeserializer.Deserialize(WTISerializer.Serialize(model, false), false);
+
+            ConsolidationValue value = read.XMLConsolidationValues[1];
+            Assert.Same(read.UniformLoads[0], value.Consolidator);
+            Assert.Same(read.SoilProfile.Surfaces[0], value.Consolidated);
+        }
+
+        [Fact]
+        public void A_generated_waternet_is_written_again_as_generated()
+        {
+            XDocument document = XDocument.Parse(WTISerializer.Serialize(Samples.Model(), false));
+            document.Root.Element("Waternet").SetAttributeValue("IsGenerated", "true");
+
+            StabilityModel read = WTIDeserializer.Deserialize(document.ToString(), false);
+
+            Assert.Equal(WaternetCreationMode.GeneratedWithPL1, read.Location.WaternetCreationMode);
+            Assert.Equal("true", (string)XDocument.Parse(WTISerializer.Serialize(read, false)).Root.Element("Waternet").Attribute("IsGenerated"));
+        }
+
+        [Fact]
+        public void An_empty_upper_slip_plane_reads_back_empty_before_the_lower_one()
+        {
+            StabilityModel model = Samples.Model();
+            model.SlipPlanes[0].Points.Clear();
+
+            StabilityModel read = WTIDeserializer.Deserialize(WTISerializer.Serialize(model, false), false);
+
+            Assert.Equal(2, read.SlipPlanes.Count);
+            Assert.Empty(read.SlipPlanes[0].Points);
+            Assert.Equal(new[] { (2.0, -5.0), (18.0, -5.0) }, read.SlipPlanes[1].Points.Select(p => (p.X, p.Z)));
         }
     }
 }

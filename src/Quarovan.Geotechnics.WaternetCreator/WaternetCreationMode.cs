@@ -6,7 +6,6 @@ namespace Quarovan.Geotechnics.WaternetCreator
     public enum WaternetCreationMode
     {
         UserDefined,
-        GeneratedWithPL1,
-        Generated
+        GeneratedWithPL1
     }
 }
