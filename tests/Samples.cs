@@ -6,7 +6,6 @@ using Quarovan.Geotechnics.Soils;
 using Quarovan.Geotechnics.SurfaceLines;
 using Quarovan.Geotechnics.WaternetCreator;
 using Quarovan.Probabilistic;
-using Quarovan.Stability;
 using Quarovan.Standard.Logging;
 
 namespace Quarovan.Stability.IO.WTI.Tests

@@ -6,7 +6,6 @@ using Quarovan.Geometry;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Consolidation;
 using Quarovan.Geotechnics.WaternetCreator;
-using Quarovan.Stability;
 using Xunit;
 
 namespace Quarovan.Stability.IO.WTI.Tests

@@ -1,14 +1,11 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
-using Quarovan.AssessmentMechanism;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Consolidation;
 using Quarovan.Geotechnics.Soils;
 using Quarovan.Probabilistic;
-using Quarovan.Stability;
 using Quarovan.Standard.Data;
 using Quarovan.Standard.Logging;
 using Quarovan.Standard.Validation;
