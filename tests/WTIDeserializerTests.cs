@@ -123,6 +123,7 @@ namespace Quarovan.Stability.IO.WTI.Tests
 
             Assert.Throws<XmlSchemaValidationException>(() => WTIDeserializer.Deserialize(document.ToString(), fault == "missing soil stochast"));
         }
+
         [Fact]
         public void A_uniform_load_that_consolidates_a_layer_reads_back_as_the_consolidator()
         {
