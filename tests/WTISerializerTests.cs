@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using Quarovan.Geometry;
 using Quarovan.Geotechnics;
 using Quarovan.Geotechnics.Consolidation;
 using Quarovan.Geotechnics.Soils;
@@ -163,7 +164,8 @@ namespace Quarovan.Stability.IO.WTI.Tests
 
             XElement point = root.Element("Waternet").Element("PhreaticLine").Element("Points").Elements("Point").Single();
             Assert.Equal(new[] { "0", "0" }, new[] { "X", "Z" }.Select(a => (string)point.Attribute(a)));
-            Assert.Equal((0.0, 0.0, 0.0), (waternet.PhreaticLine.Points.Single().X, waternet.PhreaticLine.Points.Single().Y, waternet.PhreaticLine.Points.Single().Z));
+            GeometryPoint origin = waternet.PhreaticLine.Points.Single();
+            Assert.Equal((0.0, 0.0, 0.0), (origin.X, origin.Y, origin.Z));
         }
 
         [Fact]
