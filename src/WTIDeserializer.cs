@@ -89,7 +89,7 @@ namespace Quarovan.Stability.IO.WTI {
         /// The path is a manifest resource name: the namespace followed by the file name.
         /// </summary>
         private static XmlSchema GetSchema(string path, bool validate) {
-            Stream schemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path);
+            using Stream schemaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path);
             if (validate) {
                 return XmlSchema.Read(schemaStream, ValidationEventHandler);
             }
