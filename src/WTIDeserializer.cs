@@ -31,30 +31,30 @@ namespace Quarovan.Stability.IO.WTI {
     public class WTIDeserializer {
 
         public static StabilityModel Deserialize(string xml, bool includeStochasts) {
-            XmlDocument xmllDocument = new XmlDocument();
+            XmlDocument xmlDocument = new XmlDocument();
             // With no resolver, loading and validation fetch no external DTDs, entities or schema
             // locations; only the embedded schemas added below take part.
-            xmllDocument.XmlResolver = null;
-            xmllDocument.LoadXml(xml);
+            xmlDocument.XmlResolver = null;
+            xmlDocument.LoadXml(xml);
             // Supporting schemas are read without a handler, in which case XmlSchema.Read throws
             // on its own first error. Only the root schema's read errors go through
             // ValidationEventHandler.
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIGeometry.xsd", false));
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternetDefinition.xsd", false));
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternet.xsd", false));
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTISoilModel.xsd", false));
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIGeometry.xsd", false));
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternetDefinition.xsd", false));
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternet.xsd", false));
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTISoilModel.xsd", false));
             // The stochastic root schema is added alongside the deterministic one, not in place of
             // it.
             if (includeStochasts) {
-                xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModel.xsd", false));
-                xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStochasticStabilityModel.xsd", true));
+                xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModel.xsd", false));
+                xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStochasticStabilityModel.xsd", true));
             }
             else {
-                xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModel.xsd", true));
+                xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModel.xsd", true));
             }
             // Validation runs before any parsing, so the Read methods see only documents the
             // schemas accepted.
-            xmllDocument.Validate(ValidationEventHandler);
+            xmlDocument.Validate(ValidationEventHandler);
             string elementName = includeStochasts ? "WTIStochasticStabilityModel" : "WTIStabilityModel";
 
             StabilityModel model = new StabilityModel();
@@ -63,7 +63,7 @@ namespace Quarovan.Stability.IO.WTI {
             // One key map serves the whole model, so a key must be unique across soils, points,
             // curves, loops, surfaces, layers, uniform loads, waternet lines and the consolidation
             // load.
-            ReadStabilityModel(GetElement(xmllDocument, elementName), model, new Dictionary<int, object>(), includeStochasts);
+            ReadStabilityModel(GetElement(xmlDocument, elementName), model, new Dictionary<int, object>(), includeStochasts);
             return model;
         }
 
@@ -72,16 +72,16 @@ namespace Quarovan.Stability.IO.WTI {
         /// its own key map.
         /// </summary>
         public static StabilityAssessmentCalculationResult DeserializeResult(string xml) {
-            XmlDocument xmllDocument = new XmlDocument();
-            xmllDocument.XmlResolver = null;
-            xmllDocument.LoadXml(xml);
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternet.xsd", false));
-            xmllDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModelResult.xsd", true));
-            xmllDocument.Validate(ValidationEventHandler);
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.XmlResolver = null;
+            xmlDocument.LoadXml(xml);
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIWaternet.xsd", false));
+            xmlDocument.Schemas.Add(GetSchema("Quarovan.Stability.IO.WTI.WTIStabilityModelResult.xsd", true));
+            xmlDocument.Validate(ValidationEventHandler);
             string elementName = "WTIStabilityModelResult";
 
             StabilityAssessmentCalculationResult result = new StabilityAssessmentCalculationResult();
-            ReadStabilityModelResult(GetElement(xmllDocument, elementName), result);
+            ReadStabilityModelResult(GetElement(xmlDocument, elementName), result);
             return result;
         }
 
@@ -337,8 +337,8 @@ namespace Quarovan.Stability.IO.WTI {
             // repeated key replaces the earlier entry.
             keys[int.Parse(element.GetAttribute("Key"), CultureInfo.InvariantCulture )] = waternetLine;
             waternetLine.Name = element.GetAttribute("Name");
-            XmlElement element2 = GetElement(element, "Points");
-            foreach (XmlElement childElement in GetElements(element2, "Point")) {
+            XmlElement pointsElement = GetElement(element, "Points");
+            foreach (XmlElement childElement in GetElements(pointsElement, "Point")) {
                 waternetLine.Points.Add(ReadPoint(childElement, keys));
             }
         }
