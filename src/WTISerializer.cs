@@ -231,26 +231,25 @@ namespace Quarovan.Stability.IO.WTI
             Dictionary<object, int> keys)
         {
             SlipPlaneUpliftVan slipPlaneUpliftVan = model.SlipPlaneUpliftVan;
-            XmlElement spencerGrid = doc.CreateElement(name);
+            XmlElement upliftVanGridElement = doc.CreateElement(name);
             // The same writer serves both grids; only the element name tells the left grid from
             // the right one.
-            WriteCalculationGrid(doc, spencerGrid, slipPlaneUpliftVan.SlipPlaneLeftGrid, "LeftGrid", keys);
-            WriteCalculationGrid(doc, spencerGrid, slipPlaneUpliftVan.SlipPlaneRightGrid, "RightGrid", keys);
-            //spencer grid
-            XmlElement gridSettingsElement = doc.CreateElement("TangentLines");
-            gridSettingsElement.SetAttribute("MaxSpacingBetweenBoundaries", slipPlaneUpliftVan.SlipCircleTangentLine.MaxSpacingBetweenBoundaries.ToString(CultureInfo.InvariantCulture));
-            gridSettingsElement.SetAttribute("TangentLineZTop", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZTop.ToString(CultureInfo.InvariantCulture));
-            gridSettingsElement.SetAttribute("TangentLineZBottom", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom.ToString(CultureInfo.InvariantCulture));
-            gridSettingsElement.SetAttribute("TangentLineNumber", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineNumber.ToString(CultureInfo.InvariantCulture));
-            gridSettingsElement.SetAttribute("AutomaticAtBoundaries", slipPlaneUpliftVan.SlipCircleTangentLine.AutomaticAtBoundaries.ToString(CultureInfo.InvariantCulture).ToLower());
-            spencerGrid.AppendChild(gridSettingsElement);
+            WriteCalculationGrid(doc, upliftVanGridElement, slipPlaneUpliftVan.SlipPlaneLeftGrid, "LeftGrid", keys);
+            WriteCalculationGrid(doc, upliftVanGridElement, slipPlaneUpliftVan.SlipPlaneRightGrid, "RightGrid", keys);
+            XmlElement tangentLinesElement = doc.CreateElement("TangentLines");
+            tangentLinesElement.SetAttribute("MaxSpacingBetweenBoundaries", slipPlaneUpliftVan.SlipCircleTangentLine.MaxSpacingBetweenBoundaries.ToString(CultureInfo.InvariantCulture));
+            tangentLinesElement.SetAttribute("TangentLineZTop", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZTop.ToString(CultureInfo.InvariantCulture));
+            tangentLinesElement.SetAttribute("TangentLineZBottom", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineZBottom.ToString(CultureInfo.InvariantCulture));
+            tangentLinesElement.SetAttribute("TangentLineNumber", slipPlaneUpliftVan.SlipCircleTangentLine.TangentLineNumber.ToString(CultureInfo.InvariantCulture));
+            tangentLinesElement.SetAttribute("AutomaticAtBoundaries", slipPlaneUpliftVan.SlipCircleTangentLine.AutomaticAtBoundaries.ToString(CultureInfo.InvariantCulture).ToLower());
+            upliftVanGridElement.AppendChild(tangentLinesElement);
 
             // Auto and Orientation come from model.SlipCircle. The two grids, the tangent lines
             // and ActiveSide come from SlipPlaneUpliftVan.
-            spencerGrid.SetAttribute("Auto", model.SlipCircle.Auto.ToString(CultureInfo.InvariantCulture).ToLower());
-            spencerGrid.SetAttribute("Orientation", model.SlipCircle.Orientation.ToString());
-            spencerGrid.SetAttribute("ActiveSide", slipPlaneUpliftVan.ActiveSide.ToString());
-            parent.AppendChild(spencerGrid);
+            upliftVanGridElement.SetAttribute("Auto", model.SlipCircle.Auto.ToString(CultureInfo.InvariantCulture).ToLower());
+            upliftVanGridElement.SetAttribute("Orientation", model.SlipCircle.Orientation.ToString());
+            upliftVanGridElement.SetAttribute("ActiveSide", slipPlaneUpliftVan.ActiveSide.ToString());
+            parent.AppendChild(upliftVanGridElement);
         }
 
         /// <summary>
