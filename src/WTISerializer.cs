@@ -725,7 +725,7 @@ namespace Quarovan.Stability.IO.WTI
             surfaceElement.SetAttribute("Soil", keys[surface.Soil].ToString(CultureInfo.InvariantCulture));
             surfaceElement.SetAttribute("Surface", keys[surface.GeometrySurface].ToString(CultureInfo.InvariantCulture));
             surfaceElement.SetAttribute("IsAquifer", surface.IsAquifer.ToString().ToLower());
-            surfaceElement.SetAttribute("Key", keys[surface].ToString(CultureInfo.InvariantCulture).ToLower());
+            surfaceElement.SetAttribute("Key", keys[surface].ToString(CultureInfo.InvariantCulture));
             parent.AppendChild(surfaceElement);
         }
 
