@@ -293,9 +293,8 @@ namespace Quarovan.Stability.IO.WTI
             // when the plane is missing.
             if (model.SlipPlanes.Count > 0)
             {
-                // This cast throws InvalidCastException if the entry is not a GeometryPointString.
                 // Its points go through WritePoint, so they take keys as well.
-                foreach (var point in ((GeometryPointString)model.SlipPlanes[0]).Points)
+                foreach (var point in model.SlipPlanes[0].Points)
                 {
                     WritePoint(doc, upperSlipPlane, point, "Point", keys);
                 }
@@ -305,7 +304,7 @@ namespace Quarovan.Stability.IO.WTI
             XmlElement lowerSlipPlane = doc.CreateElement("LowerSlipPlane");
             if (model.SlipPlanes.Count > 1)
             {
-                foreach (var point in ((GeometryPointString)model.SlipPlanes[1]).Points)
+                foreach (var point in model.SlipPlanes[1].Points)
                 {
                     WritePoint(doc, lowerSlipPlane, point, "Point", keys);
                 }
